@@ -35,10 +35,10 @@ namespace Siemens.Applications.TiaPortal.StandardizationSuite.TestRunner.Console
 
         /// <summary>
         /// Validates every option before anything opens the project, printing one message per
-        /// failing check, so a single call reports all problems at once. Any failure returns
-        /// without running and the process still exits with success.
+        /// failing check, so a single call reports all problems at once. Any failure returns false
+        /// without running, and the process exits with an error code.
         /// </summary>
-        public static void Main(ProgramOptions options)
+        public static bool Main(ProgramOptions options)
         {
             var optionNotFound = false;
 
@@ -94,7 +94,7 @@ namespace Siemens.Applications.TiaPortal.StandardizationSuite.TestRunner.Console
 
             // Nothing has subscribed to the logger or opened the project yet, so returning here
             // needs no cleanup.
-            if (optionNotFound) return;
+            if (optionNotFound) return false;
 
             using (var app = new App(
                 options.ProjectFilePath,
@@ -114,6 +114,7 @@ namespace Siemens.Applications.TiaPortal.StandardizationSuite.TestRunner.Console
                 // file and is left for Program to report.
                 app.SaveLog();
             }
+            return true;
         }
 
         private App(

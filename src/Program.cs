@@ -11,15 +11,15 @@ namespace Siemens.Applications.TiaPortal.StandardizationSuite.TestRunner.Console
 
         /// <summary>
         /// Parse errors are handled by the default parser, which prints help and skips App.Main;
-        /// that case still returns Success.
+        /// only a request for help or the version returns Success there. A failed option check in
+        /// App.Main returns Error too.
         /// </summary>
         public static int Main(string[] args)
         {
             try
             {
                 var arguments = Parser.Default.ParseArguments<ProgramOptions>(args);
-                arguments.WithParsed(App.Main);
-                return Success;
+                return arguments.MapResult(App.Main, errors => errors.IsHelp() || errors.IsVersion()) ? Success : Error;
             }
             catch (Exception ex)
             {

@@ -9,13 +9,13 @@ namespace Siemens.Applications.TiaPortal.StandardizationSuite.TestRunner.Console
     public class ProgramTests
     {
         [Theory]
-        [InlineData("--help")]
-        [InlineData("-r", "report.xml", "-f", "XML")]
-        public void HelpIsPrintedForHelpAndForAMissingRequiredOption(params string[] args)
+        [InlineData(0, "--help")]
+        [InlineData(1, "-r", "report.xml", "-f", "XML")]
+        public void HelpIsPrintedForHelpAndForAMissingRequiredOption(int expectedExitCode, params string[] args)
         {
             var (exitCode, output) = ConsoleRun.Start(args);
 
-            Assert.Equal(0, exitCode);
+            Assert.Equal(expectedExitCode, exitCode);
             Assert.Contains("--final-behavior", output);
             Assert.DoesNotContain(Resources.ConsoleOpenProject, output);
         }
@@ -29,14 +29,14 @@ namespace Siemens.Applications.TiaPortal.StandardizationSuite.TestRunner.Console
             var (exitCode, output) = ConsoleRun.Start(
                 "-l", missing, "-r", "", "-f", "XML", "-p", Path.Combine(folder, "missing.ap18"));
 
-            Assert.Equal(0, exitCode);
+            Assert.Equal(1, exitCode);
             Assert.Equal(
                 new[] { Resources.OptionErrorLogFile, Resources.OptionErrorReportFile, Resources.OptionErrorProjectFile, Resources.OptionErrorTests },
                 output.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Select(line => line.TrimEnd('\r')));
 
             (exitCode, output) = ConsoleRun.Start("-r", missing, "-f", "XML", "-p", ConsoleRun.Sample, "-s", "all");
 
-            Assert.Equal(0, exitCode);
+            Assert.Equal(1, exitCode);
             Assert.Equal(Resources.OptionErrorReportFile, output.Trim());
         }
 
