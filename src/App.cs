@@ -269,7 +269,7 @@ namespace Siemens.Applications.TiaPortal.StandardizationSuite.TestRunner.Console
             if (!_quiet) System.Console.WriteLine(Common.Properties.Resources.ConsoleRunTests);
             // RunTests is called even when both lists ended up empty, so a report file is written
             // in every case the project opened.
-            var report = tiaPortalProject.RunTests(_appTestScope, _styleGuideCheckScope, appTests, ruleSets) as Report;
+            var report = tiaPortalProject.RunTests(_appTestScope, _styleGuideCheckScope, appTests, ruleSets);
             
             if (!_quiet) System.Console.WriteLine(Common.Properties.Resources.ConsoleRunFinishedTests);
             
