@@ -81,7 +81,7 @@ namespace Siemens.Applications.TiaPortal.StandardizationSuite.TestRunner.Opennes
             var result = new TestResult
             {
                 Name = name,
-                State = (TestState)Enum.Parse(typeof(TestState), outcome.State),
+                State = Enum.Parse<TestState>(outcome.State),
                 Message = outcome.Message
             };
             Logger.Log($"{kind} {name}: {result.State} {result.Message}".TrimEnd());
